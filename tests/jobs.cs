@@ -9,7 +9,7 @@ using Xunit;
 
 public class jobs {
 
-	// From the main menu through mission 1 and its first open level, and the store's play, into level "1".
+	// From the main menu through mission 1, its first level and the store's play into level "1": frame 4 is the level's first.
 	private static readonly string[] into_level = { "click play_btn", "click mission_selection_btn0", "click level_btn", "click play_btn" };
 
 	public jobs(){
@@ -30,23 +30,21 @@ public class jobs {
 		return frame.SkipWhile(printed => printed != line).Skip(1);
 	}
 
-	private static string[] buttons(string[] frame){
-		return frame.Where(line => line.StartsWith("button ")).Select(line => line.Substring(7)).ToArray();
+	private static IEnumerable<string> starting(string[] frame, string word){
+		return frame.Where(line => line.StartsWith(word));
 	}
 
 	[Fact]
 	public void first_start_shows_the_main_menu_and_sets_the_prefs(){
 		string[] frame = run("")[0];
-		Assert.Equal(new[] { "texture header", "texture footer" }, frame.Where(line => line.StartsWith("texture")));
-		Assert.Equal(new[] { "play_btn", "settings_btn", "rate_us_btn", "more_games_btn", "close_btn", "generic_more_games_btn" }, buttons(frame));
+		Assert.Equal(new[] { "texture header", "texture footer", "button play_btn", "button settings_btn", "button rate_us_btn", "button more_games_btn", "button close_btn", "button generic_more_games_btn" }, frame.Skip(2));
 		Assert.Equal(1, PlayerPrefs.GetInt("levels_unlocked"));
 		for (int i = 0; i < 5; i++) Assert.Equal("0", PlayerPrefs.GetString("shield_" + i));
 	}
 
 	[Fact]
 	public void settings_mute_and_hold_after_a_restart(){
-		string[] frame = run("click settings_btn", "click sound_btn", "click music_btn", "key Escape").Last();
-		Assert.Contains("button play_btn", frame);
+		Assert.Contains("button play_btn", run("click settings_btn", "click sound_btn", "click music_btn", "key Escape").Last());
 		Assert.Equal("yes", PlayerPrefs.GetString("Sound"));
 		Assert.Equal("yes", PlayerPrefs.GetString("Music"));
 		Assert.True(GameManager1.isSoundMute && GameManager1.isMusicMute);
@@ -55,7 +53,7 @@ public class jobs {
 		Assert.Contains("mute music_clip true", frames[0]);
 		Assert.Equal("no", PlayerPrefs.GetString("Sound"));
 		Assert.False(GameManager1.isSoundMute);
-		Assert.Contains("button play_btn", frames.Last());
+		Assert.Contains("button play_btn", frames[3]);
 	}
 
 	[Fact]
@@ -69,35 +67,30 @@ public class jobs {
 	}
 
 	[Fact]
-	public void a_locked_mission_only_clicks_and_an_open_one_shows_an_ad_and_its_levels(){
-		string[][] frames = run("click play_btn", "click missionb_selection_locked_btn", "click mission_selection_btn0");
+	public void missions_open_with_an_ad_lock_and_lead_back(){
+		string[][] frames = run("click play_btn", "click missionb_selection_locked_btn", "click mission_selection_btn0", "click back_btn", "", "click mission_selection_btn0", "key Escape", "click play_btn", "key Escape");
 		Assert.Equal(new[] { "sound click_clip" }, frames[1].Where(line => !line.StartsWith("button ") && !line.StartsWith("texture ")).Skip(1));
 		Assert.Contains("ad shown", frames[2]);
 		Assert.Contains("texture level_selection_bg", frames[2]);
-	}
-
-	[Fact]
-	public void back_and_escape_leave_the_missions_and_levels(){
-		string[][] frames = run("click play_btn", "click mission_selection_btn0", "click back_btn", "", "click mission_selection_btn0", "key Escape", "click play_btn", "key Escape");
-		Assert.Contains("texture mission_selection_bg", frames[3]);
-		Assert.Contains("button settings_btn", frames[5]);
-		Assert.Contains("button settings_btn", frames[7]);
+		Assert.Contains("texture mission_selection_bg", frames[4]);
+		Assert.Contains("button settings_btn", frames[6]);
+		Assert.Contains("button settings_btn", frames[8]);
 	}
 
 	[Fact]
 	public void a_mission_opens_past_ten_levels_each_and_the_third_stays_locked(){
 		PlayerPrefs.SetInt("levels_unlocked", 10);
-		Assert.Equal(new[] { "mission_selection_btn0", "missionb_selection_locked_btn", "missionb_selection_locked_btn" }, buttons(run("click play_btn", "")[1]).Take(3));
+		Assert.Equal(new[] { "button mission_selection_btn0", "button missionb_selection_locked_btn", "button missionb_selection_locked_btn" }, starting(run("click play_btn", "")[1], "button ").Take(3));
 		PlayerPrefs.SetInt("levels_unlocked", 21);
-		Assert.Equal(new[] { "mission_selection_btn0", "mission_selection_btn1", "missionb_selection_locked_btn" }, buttons(run("click play_btn", "")[1]).Take(3));
+		Assert.Equal(new[] { "button mission_selection_btn0", "button mission_selection_btn1", "button missionb_selection_locked_btn" }, starting(run("click play_btn", "")[1], "button ").Take(3));
 	}
 
 	[Fact]
 	public void the_open_levels_of_a_mission_and_the_chosen_one_opens_the_store(){
 		PlayerPrefs.SetInt("levels_unlocked", 13);
 		string[][] frames = run("click play_btn", "click mission_selection_btn1", "click level_btn 3", "");
-		Assert.Equal(Enumerable.Repeat("level_btn", 3).Concat(Enumerable.Repeat("level_locked_btn", 7)), buttons(frames[2]).Take(10));
-		Assert.Equal(new[] { "label 1", "label 2", "label 3" }, frames[2].Where(line => line.StartsWith("label ")));
+		Assert.Equal(new[] { 3, 7 }, new[] { "button level_btn", "button level_locked_btn" }.Select(button => frames[2].Count(line => line == button)));
+		Assert.Equal(new[] { "label 1", "label 2", "label 3" }, starting(frames[2], "label "));
 		Assert.Equal(13, GameManager.level_no);
 		Assert.Contains("texture store_bg", frames[3]);
 	}
@@ -116,7 +109,7 @@ public class jobs {
 	public void buying_takes_the_price_and_without_enough_coins_changes_nothing(){
 		PlayerPrefs.SetInt("total_coins", 50);
 		string[] frame = run("click play_btn", "click mission_selection_btn0", "click level_btn", "click buy_medic_pack_btn", "click buy_air_strike_btn", "").Last();
-		Assert.Equal(new[] { "label Coins: 30", "label Medic packs: 1", "label Air strikes: 0" }, frame.Where(line => line.StartsWith("label ")));
+		Assert.Equal(new[] { "label Coins: 30", "label Medic packs: 1", "label Air strikes: 0" }, starting(frame, "label "));
 		Assert.Equal(30, PlayerPrefs.GetInt("total_coins"));
 		Assert.Equal(1, PlayerPrefs.GetInt("medic_packs"));
 		Assert.False(PlayerPrefs.HasKey("air_strikes"));
@@ -134,16 +127,16 @@ public class jobs {
 	public void the_hud_shows_health_kills_and_the_items_counts(){
 		PlayerPrefs.SetInt("air_strikes", 2);
 		PlayerPrefs.SetInt("medic_packs", 3);
-		string[] frame = run([.. into_level, "set GameManager.soldier_killed 7", ""])[4];
-		Assert.Equal(new[] { "pause_btn", "air_strike_btn", "medic_pack_btn", "generic_more_games_btn" }, buttons(frame));
-		Assert.Equal(new[] { "label 100", "label 7", "label 2", "label 3" }, frame.Where(line => line.StartsWith("label ")));
+		string[] frame = run([.. into_level, "set GameManager.soldier_killed 7"])[4];
+		Assert.Equal(new[] { "button pause_btn", "button air_strike_btn", "button medic_pack_btn", "button generic_more_games_btn" }, starting(frame, "button "));
+		Assert.Equal(new[] { "label 100", "label 7", "label 2", "label 3" }, starting(frame, "label "));
 	}
 
 	[Fact]
 	public void health_over_100_is_the_shield_and_health_stops_at_0(){
 		string[][] frames = run([.. into_level, "send health_changes -20", "send health_changes 130"]);
 		Assert.Equal(new[] { "texture shield_texture", "label 20" }, after(frames[4], "button air_strike_btn").Skip(1).Take(2));
-		Assert.Equal("label 0", frames[5].First(line => line.StartsWith("label ")));
+		Assert.Equal("label 0", starting(frames[5], "label ").First());
 		Assert.DoesNotContain("texture shield_texture", frames[5]);
 	}
 
@@ -155,16 +148,15 @@ public class jobs {
 		Assert.Contains("sound air_strike_clip", frames[4]);
 		Assert.Equal(0, PlayerPrefs.GetInt("air_strikes"));
 		Assert.DoesNotContain("sound air_strike_clip", frames[5]);
-		Assert.Contains("label Medic packs: 2", frames[6]);
-		Assert.Contains("label Air strikes: 0", frames[6]);
+		Assert.Equal(new[] { "label Coins: 0", "label Medic packs: 2", "label Air strikes: 0" }, starting(frames[6], "label "));
 	}
 
 	[Fact]
 	public void a_medic_pack_brings_health_back_and_with_none_the_store_opens(){
 		PlayerPrefs.SetInt("medic_packs", 1);
 		string[][] frames = run([.. into_level, "send health_changes 60", "click medic_pack_btn", "click medic_pack_btn", ""]);
-		Assert.Contains("label 40", frames[4]);
-		Assert.Equal("label 100", frames[6].First(line => line.StartsWith("label ")));
+		Assert.Equal("label 40", starting(frames[4], "label ").First());
+		Assert.Equal("label 100", starting(frames[6], "label ").First());
 		Assert.Equal(0, PlayerPrefs.GetInt("medic_packs"));
 		Assert.Contains("texture store_bg", frames[7]);
 	}
@@ -183,9 +175,8 @@ public class jobs {
 	[Fact]
 	public void a_won_game_adds_the_coins_unlocks_the_next_level_and_keeps_the_fewer_rockets(){
 		PlayerPrefs.SetInt("saved_missiles", 3);
-		string[][] frames = run([.. into_level, "set GameManager.soldier_killed 0", "set GameManager.humvee_destroyed 2", "set GameManager.heli_destroyed 3", "send game_is_ended true", ""]);
-		Assert.Equal(new[] { "sound mission_accomplish_clip", "gui_buttons active false", "adv_obj active true", "ad shown" }, frames[7].Skip(1).Take(4));
-		Assert.Contains("button pause_btn", frames[7]);
+		string[][] frames = run([.. into_level, "set GameManager.soldier_killed 0", "set GameManager.humvee_destroyed 2", "set GameManager.heli_destroyed 3", "send game_is_ended true"]);
+		Assert.Equal(new[] { "sound mission_accomplish_clip", "gui_buttons active false", "adv_obj active true", "ad shown", "button pause_btn" }, frames[7].Skip(1).Take(5));
 		Assert.Equal(40, PlayerPrefs.GetInt("total_coins"));
 		Assert.Equal(2, PlayerPrefs.GetInt("levels_unlocked"));
 		Assert.Equal(0, PlayerPrefs.GetInt("saved_missiles"));
@@ -195,9 +186,9 @@ public class jobs {
 	public void soldiers_earn_3_to_5_coins_and_a_replayed_or_lost_level_unlocks_nothing(){
 		PlayerPrefs.SetInt("levels_unlocked", 3);
 		run([.. into_level, "set GameManager.soldier_killed 10", "set GameManager.humvee_destroyed 0", "set GameManager.heli_destroyed 0", "send game_is_ended true"]);
-		Assert.InRange(PlayerPrefs.GetInt("total_coins"), 30, 50);
-		Assert.Equal(3, PlayerPrefs.GetInt("levels_unlocked"));
 		int coins = PlayerPrefs.GetInt("total_coins");
+		Assert.InRange(coins, 30, 50);
+		Assert.Equal(3, PlayerPrefs.GetInt("levels_unlocked"));
 		run("click play_btn", "click mission_selection_btn0", "click level_btn 3", "click play_btn", "send game_is_ended false");
 		Assert.Equal(coins, PlayerPrefs.GetInt("total_coins"));
 		Assert.Equal(3, PlayerPrefs.GetInt("levels_unlocked"));
@@ -213,15 +204,13 @@ public class jobs {
 		frames = run([.. into_level, "set InGameGUI.rate_us_iterator 1", "send game_is_ended true", "click rate_us_btn", ""]);
 		Assert.Contains("open " + links.rate_us_link, frames[6]);
 		Assert.Contains("texture game_won_bg", frames[7]);
-		frames = run([.. into_level, "set InGameGUI.rate_us_iterator 1", "send game_is_ended true", ""]);
-		Assert.Contains("texture game_won_bg", frames[6]);
+		Assert.Contains("texture game_won_bg", run([.. into_level, "set InGameGUI.rate_us_iterator 1", "send game_is_ended true", ""])[6]);
 	}
 
 	[Fact]
 	public void the_won_screen_shows_the_coins_rates_and_plays_the_next_level(){
 		string[][] frames = run([.. into_level, "set InGameGUI.rate_us_iterator 2", "set GameManager.soldier_killed 0", "set GameManager.humvee_destroyed 1", "set GameManager.heli_destroyed 0", "send game_is_ended true", "click rate_us_btn", "click next_btn", ""]);
-		Assert.Equal(new[] { "texture game_won_bg", "label 5", "button home_btn", "button rate_us_btn" }, frames[9].Skip(1).Take(4));
-		Assert.Contains("open " + links.rate_us_link, frames[9]);
+		Assert.Equal(new[] { "texture game_won_bg", "label 5", "button home_btn", "button rate_us_btn", "open " + links.rate_us_link }, frames[9].Skip(1).Take(5));
 		Assert.Contains("load 1", frames[10]);
 		Assert.Equal(2, GameManager.level_no);
 		Assert.EndsWith(" 1", frames[11][0]);
