@@ -8,7 +8,7 @@ public class InGameGUI : MonoBehaviour {
 	private bool game_status;
 
 	private int soldier_killed;
-	private int infantry_units_killed;
+	private int humvee_destroyed;
 	private int heli_destroyed;
 
 	private int total_coins;
@@ -400,10 +400,10 @@ public class InGameGUI : MonoBehaviour {
 
 	public void calculate_scores(){
 		soldier_killed=GameManager.soldier_killed;
-		infantry_units_killed=GameManager.humvee_destroyed;
+		humvee_destroyed=GameManager.humvee_destroyed;
 		heli_destroyed=GameManager.heli_destroyed;
 		int random_coins=Random.Range(3,6);
-		total_coins=soldier_killed*(random_coins) + infantry_units_killed*(5) + heli_destroyed*(10);
+		total_coins=soldier_killed*(random_coins) + humvee_destroyed*(5) + heli_destroyed*(10);
 		if(game_status)
 		{
 			int pref_coins=PlayerPrefs.GetInt("total_coins");
