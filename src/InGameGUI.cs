@@ -193,7 +193,7 @@ public class InGameGUI : MonoBehaviour {
 		}
 		var rx = Screen.width / native_width;
         var ry = Screen.height / native_height;
-        GUI.matrix = Matrix4x4.TRS(new Vector3(0,0, 0), Quaternion.identity,new Vector3(rx,ry, 1));
+        GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity,new Vector3(rx,ry, 1));
 
         switch(Mode){
         	case 0:
