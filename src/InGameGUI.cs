@@ -403,7 +403,7 @@ public class InGameGUI : MonoBehaviour {
 		humvee_destroyed=GameManager.humvee_destroyed;
 		heli_destroyed=GameManager.heli_destroyed;
 		int random_coins=Random.Range(3,6);
-		total_coins=soldier_killed*(random_coins) + humvee_destroyed*(5) + heli_destroyed*(10);
+		total_coins=soldier_killed*random_coins + humvee_destroyed*5 + heli_destroyed*10;
 		if(game_status)
 		{
 			int pref_coins=PlayerPrefs.GetInt("total_coins");
