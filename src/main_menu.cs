@@ -285,7 +285,7 @@ public class main_menu : MonoBehaviour {
         }
 	}
 	public void show_mission_selection(){
-		GUI.DrawTexture(new Rect(0,0,1280,800),mission_selection_bg);
+		GUI.DrawTexture(new Rect(0,0,native_width,native_height),mission_selection_bg);
 		GUI.DrawTexture(mission_selection_labelR,mission_selection_label);
 		for (int i = 0; i < mission_selection_btnR.Length; i++) {
 			if(levels_unlocked > i*10 && i!=2)
@@ -313,7 +313,7 @@ public class main_menu : MonoBehaviour {
         }
 	}
 	public void show_level_selection(){
-		GUI.DrawTexture(new Rect(0,0,1280,800),level_selection_bg);
+		GUI.DrawTexture(new Rect(0,0,native_width,native_height),level_selection_bg);
 		GUI.DrawTexture(level_selection_titleR,level_selection_title);
 		int counter=1+selected_mission*10;
 		for (int i = 1; i <= 10; i++) {
