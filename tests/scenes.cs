@@ -1,4 +1,4 @@
-// The jobs of shared/JOBS.md, each driven through play/'s scenes and the engine stand-in as the program runs:
+// What the two scenes offer a player, each driven through play/'s scenes and the engine stand-in as the program runs:
 // typed lines in, printed frames and PlayerPrefs out. One class, so the tests run serially.
 using System;
 using System.Collections.Generic;
@@ -7,12 +7,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class jobs {
+public class scenes {
 
 	// From the main menu through mission 1, its first level and the store's play into level "1": frame 4 is the level's first.
 	private static readonly string[] into_level = { "click play_btn", "click mission_selection_btn0", "click level_btn", "click play_btn" };
 
-	public jobs(){
+	public scenes(){
 		File.Delete("PlayerPrefs.txt");
 		PlayerPrefs.load();
 		Time.timeScale = 1;
